@@ -427,7 +427,23 @@ public class MapControl : MonoBehaviour
         itemObj.transform.localPosition = pos;
     }
 
-    public void DropExpBookToMap(int count, Transform source) { }
+    public void DropExpBookToMap(int count, Transform source) {
+        DataControl.Instance.AddExpBook(count);
+
+        if (source == null) {
+            source = _player;
+        }
+        GameObject itemObj = Utils.Instance.QuickInstantiate(_breaddrop_obj, source.parent);
+        itemObj.transform.localPosition = source.localPosition + new Vector3(Random.Range(-80f, 80f), 50, 0);
+
+        TweenAlpha.Begin(itemObj, 0.5f, 1);
+        iTween.MoveTo(itemObj, iTween.Hash("y", itemObj.transform.localPosition.y - 60, "islocal", true, "time", 0.5f,
+            "easetype", iTween.EaseType.easeOutBounce));
+
+        ExpBook item = new ExpBook();
+        item._count = count;
+        itemObj.GetComponent<ItemDropControl>().Setup(item, true);
+    }
 
     public void DropHuFuToMap(HuFu hufu, bool is_auto_equip, Vector3 source_pos) {
         if (source_pos == Vector3.zero) source_pos = _player.localPosition;

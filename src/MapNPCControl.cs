@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MapNPCControl : MonoBehaviour {
+	public bool _sprite_spring;
+}

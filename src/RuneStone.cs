@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RuneStone {
+	public enum RuneType { None, Red, Yellow, Blue }
+}

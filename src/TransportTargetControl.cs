@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TransportTargetControl : MonoBehaviour {
+	public void SetEnable(bool enable) {
+		gameObject.SetActive(enable);
+	}
+}
