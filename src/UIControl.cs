@@ -37,7 +37,7 @@ public class UIControl : MonoBehaviour {
 	}
 
 	public void RefreshMiniMapHongLian(int index) {
-		_mini_map_floor.text = Localization.Get("ui_honglian_name") + " " +
+		_mini_map_floor.text = Localization.Get("ui_honglian_name") +
 			string.Format(Localization.Get("level_floor_after"), index + 1);
 	}
 
