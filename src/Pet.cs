@@ -138,7 +138,9 @@ public class Pet : ItemBase {
 							break;
 						}
 					}
-				} else {
+				}
+				// A mixed list emptied of new types falls back to random types.
+				if (mixed_skills.Count <= 0) {
 					// 随机
 					int skill_length = System.Enum.GetNames(skillC.Type.GetType()).Length;
 					while (true) {
