@@ -15,7 +15,6 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		public static void Destroy(Object obj) { EngineHost.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { EngineHost.Destroy(obj, t); }
@@ -29,7 +28,6 @@ namespace UnityEngine
 		public bool activeSelf { get; internal set; }
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -186,20 +184,14 @@ namespace UnityEngine
 	}
 
 	public class Texture : Object { }
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { }
-	}
+	public class Texture2D : Texture { }
 	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class ParticleSystem : Component

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float deltaTime { get { return 0.02f * timeScale; } }
-		public static float time { get { return (float)EngineHost.time; } }
 	}
 
 	public static class EngineHost
