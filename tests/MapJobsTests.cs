@@ -10,10 +10,6 @@ public class MapJobsTests {
 		EngineHost.Run(2);
 	}
 
-	static void PutPlayer(float x, float y) {
-		Map._player.localPosition = new Vector3(x, y);
-	}
-
 	static TileControl Tile(eTileType type) {
 		return Map._cur_map.GetComponentsInChildren<TileControl>().First(t => t._type == type);
 	}
@@ -24,21 +20,6 @@ public class MapJobsTests {
 
 	static CharControl Hero(int i) {
 		return DataControl.Instance._heros[i];
-	}
-
-	static Pet GivePet(PetSkill.SkillType type, int star, int level) {
-		JSONObject skill = new JSONObject();
-		skill.AddField("type", (int)type);
-		skill.AddField("star", star);
-		JSONObject skills = new JSONObject(JSONObject.Type.ARRAY);
-		skills.Add(skill);
-		JSONObject json = new JSONObject();
-		json.AddField("skills", skills);
-		json.AddField("level", level);
-		Pet pet = Pet.LoadPet(json);
-		PetManager.Instance.AddPetToList(pet);
-		PetManager.Instance.SetCurPet(0, false);
-		return pet;
 	}
 
 	static void GiveCharm(HuFu.HuFuType type, float value, int slot) {
@@ -74,18 +55,18 @@ public class MapJobsTests {
 		Boot();
 		GiveCharm(HuFu.HuFuType.HuiFuYaoJi, 10, 0);
 		Hero(0).SetHp(10);
-		Pet pet = GivePet(PetSkill.SkillType.HaoZhan, 1, 1);
-		PutPlayer(300, 100);
+		Pet pet = Given.CurPet(1, 1, PetSkill.SkillType.HaoZhan);
+		Given.PlayerAt(300, 100);
 		EngineHost.Run(2);
 		Assert.Equal("Mossy Cellars Floor 2", UIControl.Instance._map_info.text);
 		Assert.Equal(1, DataControl.Instance._reached_map_index);
 		Assert.Equal(22, Hero(0)._charState._hp);
 		Assert.Equal(10, pet.Exp);
-		PutPlayer(100, 100);
+		Given.PlayerAt(100, 100);
 		EngineHost.Run(2);
 		Assert.Equal("Mossy Cellars Floor 1", UIControl.Instance._map_info.text);
 		Assert.Equal(new Vector3(300, 0, 0), Map._player.localPosition);
-		PutPlayer(300, 100);
+		Given.PlayerAt(300, 100);
 		EngineHost.Run(2);
 		Assert.Equal(1, DataControl.Instance.GetCurMapIndex());
 		Assert.Equal(22, Hero(0)._charState._hp);
@@ -99,10 +80,10 @@ public class MapJobsTests {
 		UISprite ladder = Tile(eTileType.LadderDown).GetComponent<UISprite>();
 		Assert.False(Map._can_go_down);
 		Assert.Equal("ladder_downlocked", ladder.spriteName);
-		PutPlayer(300, 100);
+		Given.PlayerAt(300, 100);
 		EngineHost.Run(1);
 		Assert.Equal(4, Map.GetCurMapIndex());
-		PutPlayer(0, 0);
+		Given.PlayerAt(0, 0);
 		Map.RemoveEnemy(Map._map_enemys[0]);
 		EngineHost.Step(1);
 		Assert.True(Map._can_go_down);
@@ -131,7 +112,7 @@ public class MapJobsTests {
 		EngineHost.Run(1);
 		Assert.Equal(1, DataControl.Instance.GetHongLianRewardProgress());
 		Assert.Equal(0.01f, fence.transform.localScale.y, 3);
-		PutPlayer(100, 100);
+		Given.PlayerAt(100, 100);
 		EngineHost.Run(2);
 		Assert.Equal("Red Lotus Floor 2", UIControl.Instance._map_info.text);
 		Assert.Equal(1, DataControl.Instance.GetCurHongLianMapIndex());
@@ -388,7 +369,7 @@ public class MapJobsTests {
 	public void HongLianAndBigChests_TypeAndChestTip() {
 		Scene.Build();
 		Boot();
-		PutPlayer(200, 100);
+		Given.PlayerAt(200, 100);
 		Map.DropHongLianChestToMap(Vector3.zero, 3);
 		MapChestControl chest = Map._cur_map._map_item_parent.GetComponentInChildren<MapChestControl>();
 		Assert.Equal(MapChestControl.ChestType.Honglian, chest._chestType);
@@ -409,13 +390,13 @@ public class MapJobsTests {
 		Map._trap_objs = new GameObject[] { Map._trap_objs[2] };
 		Map.GenerateTrap(new Vector3(300, 0));
 		EngineHost.Step(1);
-		PutPlayer(300, 0);
+		Given.PlayerAt(300, 0);
 		EngineHost.Run(1);
 		Assert.Equal(114, Hero(0)._charState._hp);
 		Assert.Equal(57, Hero(0)._charState._mp);
-		PutPlayer(0, 0);
+		Given.PlayerAt(0, 0);
 		EngineHost.Step(1);
-		PutPlayer(310, 0);
+		Given.PlayerAt(310, 0);
 		EngineHost.Step(1);
 		Assert.Equal(108, Hero(0)._charState._hp);
 	}
@@ -434,7 +415,7 @@ public class MapJobsTests {
 		Assert.Equal(new float[] { 2, 57 }, new[] { Hero(0)._charState._hp, Hero(0)._charState._mp });
 		Map.OnMeetTrap(eTrapType.CutHP);
 		Assert.Equal(new float[] { 1, 120, 120, 0 }, DataControl.Instance._heros.Select(h => h._charState._hp).ToArray());
-		GivePet(PetSkill.SkillType.TiaoYue, 5, 20);
+		Given.CurPet(20, 5, PetSkill.SkillType.TiaoYue);
 		Map.OnMeetTrap(eTrapType.CutHPMP);
 		Assert.Equal(57, Hero(0)._charState._mp);
 	}
@@ -445,11 +426,11 @@ public class MapJobsTests {
 		Boot();
 		Map._item_objs = new GameObject[] { Map._item_objs[0] };
 		Map.GenerateItem(new Vector3(300, 0));
-		Pet pet = GivePet(PetSkill.SkillType.QinHe, 1, 1);
+		Pet pet = Given.CurPet(1, 1, PetSkill.SkillType.QinHe);
 		MapBuffManager.Instance.GetBuff(eMapBuffType.AddAtk, false, 30);
 		Hero(0).SetHp(50);
 		EngineHost.Step(1);
-		PutPlayer(300, 0);
+		Given.PlayerAt(300, 0);
 		EngineHost.Step(2);
 		Assert.Equal(56, Hero(0)._charState._hp, 3);
 		Assert.Null(Map._map_parent.GetComponentInChildren<MapHpMpControl>());
@@ -463,7 +444,7 @@ public class MapJobsTests {
 		Boot();
 		GiveCharm(HuFu.HuFuType.ShengMingLvYe, 20, 0);
 		GiveCharm(HuFu.HuFuType.ShengMingLvYe, 100, 1);
-		GivePet(PetSkill.SkillType.ZiYang, 25, 1);
+		Given.CurPet(1, 25, PetSkill.SkillType.ZiYang);
 		foreach (CharControl hero in DataControl.Instance._heros) {
 			hero.SetHp(10);
 			hero.SetMp(10);
@@ -555,7 +536,7 @@ public class MapJobsTests {
 		UISprite far = grid.GetTile(new Vector2(0, 0)).GetComponent<UISprite>();
 		UISprite deco = Map._cur_map.GetComponentsInChildren<UISprite>().First(s => s.name == "Deco");
 		UISprite big = Map._cur_map.GetComponentsInChildren<UISprite>().First(s => s.name == "Big");
-		PutPlayer(1000, 0);
+		Given.PlayerAt(1000, 0);
 		EngineHost.Step(1);
 		Assert.False(far.enabled);
 		Assert.True(near.enabled);
@@ -563,7 +544,7 @@ public class MapJobsTests {
 		EngineHost.Run(0.5f);
 		Assert.False(deco.enabled);
 		Assert.True(big.enabled);
-		PutPlayer(0, 0);
+		Given.PlayerAt(0, 0);
 		EngineHost.Step(1);
 		Assert.True(far.enabled);
 		EngineHost.Run(0.5f);

@@ -6,34 +6,11 @@ using CT = ConsumeItem.ConsumeItemType;
 using ST = PetSkill.SkillType;
 
 public class PanelJobsTests {
-	static void At(float x, float y) { MapControl.Instance._player.localPosition = new Vector3(x, y); }
-
 	static OpenJiTanControl WalkOntoAltar() {
 		EngineHost.Run(2);
-		At(200, 0);
+		Given.PlayerAt(200, 0);
 		EngineHost.Step();
 		return OpenJiTanControl.Instance;
-	}
-
-	static JSONObject PetJson(int level, int skillStar, params ST[] types) {
-		JSONObject skills = new JSONObject(JSONObject.Type.ARRAY);
-		foreach (ST t in types) {
-			JSONObject s = new JSONObject();
-			s.AddField("type", (int)t);
-			s.AddField("star", skillStar);
-			skills.Add(s);
-		}
-		JSONObject json = new JSONObject();
-		json.AddField("skills", skills);
-		json.AddField("level", level);
-		return json;
-	}
-
-	static Pet CurPet(int level, int skillStar, params ST[] types) {
-		Pet pet = Pet.LoadPet(PetJson(level, skillStar, types));
-		PetManager.Instance.AddPetToList(pet);
-		PetManager.Instance.SetCurPet(PetManager.Instance.GetPetList().Count - 1, false);
-		return pet;
 	}
 
 	static PetItemControl PetItem(Transform parent) {
@@ -58,7 +35,7 @@ public class PanelJobsTests {
 	public void AltarShowsMaskedRewardsUnlocksAndGivesTheChosenOne() {
 		Scene.Build();
 		Random.InitState(1);
-		Pet pet = CurPet(2, 1, ST.HaoZhan, ST.FangBei);
+		Pet pet = Given.CurPet(2, 1, ST.HaoZhan, ST.FangBei);
 		DataControl.Instance._gold = 150;
 		OpenJiTanControl jt = WalkOntoAltar();
 		MapJiTanControl altar = MapControl.Instance._cur_map.GetComponentInChildren<MapJiTanControl>();
@@ -92,9 +69,9 @@ public class PanelJobsTests {
 		Assert.Equal(new[] { eMapBuffType.AddAtk, eMapBuffType.AddDef }, buffs.Select(b => b._type));
 		Assert.All(buffs, b => Assert.Equal(10f, b._left_time));
 
-		At(0, 0);
+		Given.PlayerAt(0, 0);
 		EngineHost.Step();
-		At(200, 0);
+		Given.PlayerAt(200, 0);
 		EngineHost.Step();
 		Assert.False(jt.IsShowing());
 	}
@@ -436,7 +413,7 @@ public class PanelJobsTests {
 	public void AltarUnlockChargesTheKanJiaPriceOrNothing(int heroLevel, int kanjiaStar, int gold, string price, int left) {
 		Scene.Build();
 		Random.InitState(1);
-		if (kanjiaStar > 0) CurPet(10, kanjiaStar, ST.KanJia);
+		if (kanjiaStar > 0) Given.CurPet(10, kanjiaStar, ST.KanJia);
 		DataControl.Instance._heros[0]._charState._level = heroLevel;
 		DataControl.Instance._gold = gold;
 		OpenJiTanControl jt = WalkOntoAltar();
@@ -452,7 +429,7 @@ public class PanelJobsTests {
 	[Fact]
 	public void PetLevelIsSpreadOverItsSkillsEarlierOnesFirst() {
 		Scene.Build();
-		Pet pet = Pet.LoadPet(PetJson(10, 1, ST.HaoZhan, ST.FangBei, ST.KanJia, ST.TanSuo));
+		Pet pet = Pet.LoadPet(Given.PetJson(10, 1, ST.HaoZhan, ST.FangBei, ST.KanJia, ST.TanSuo));
 		Assert.Equal(new[] { 3, 3, 2, 2 }, pet.GetSkills().Values.Select(s => s.Level));
 		Assert.Equal(30f, pet.GetSkillCurrentValue(ST.HaoZhan));
 		Assert.Equal(2f, pet.GetSkillCurrentValue(ST.KanJia));
@@ -464,7 +441,7 @@ public class PanelJobsTests {
 	[InlineData(5, 60)]
 	public void PetLevelStopsAtItsStarCapAndDropsLeftoverExp(int star, int cap) {
 		Scene.Build();
-		Pet pet = Pet.LoadPet(PetJson(cap - 2, 1, ST.HaoZhan));
+		Pet pet = Pet.LoadPet(Given.PetJson(cap - 2, 1, ST.HaoZhan));
 		pet.Star = star;
 		Assert.True(pet.AddExp(100000));
 		Assert.Equal((cap, 0), (pet.Level, pet.Exp));
