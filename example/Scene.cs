@@ -161,9 +161,14 @@ public static class Scene {
 		Tex("Glow", Add<RingFadeInOut>("Ring", items).transform);
 		Tex("Water", items).gameObject.AddComponent<ShuiBoControl>();
 		Tex("Fan", items).gameObject.AddComponent<AutoRotate>()._rotate_speed = new Vector3(0, 0, 90);
+		// Map2 is the plain floor that the other floors share; every fifth floor has a boss instead.
 		GameObject map2 = MakeMap("Map2", new string[] { "NNNN", "NUWD" }, Vector2.zero);
+		GameObject boss = MakeMap("BossMap", new string[] { "NNNN", "NUWD" }, Vector2.zero);
+		boss.GetComponentInChildren<MapEnemyControl>(true)._type = MapEnemyControl.MapEnemyType.Boss;
 		EngineHost.RegisterResource("Map/Map1", map1);
-		EngineHost.RegisterResource("Map/Map2", map2);
+		for (int i = 2; i <= 60; i++) {
+			EngineHost.RegisterResource("Map/Map" + i, i % 5 == 0 ? boss : map2);
+		}
 		for (int i = 1; i <= 16; i++) {
 			EngineHost.RegisterResource("Map/hl" + i, map2);
 		}

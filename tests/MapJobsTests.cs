@@ -27,14 +27,6 @@ public class MapJobsTests {
 		HuFuManager.Instance.AddHuFu(new HuFu { _type = type, _value = value }, 0, slot, out added, false, false);
 	}
 
-	static void BossFloor5() {
-		Scene.Build();
-		GameObject floor5 = Scene.MakeMap("Map5", new string[] { "NNNN", "NNWD" }, Vector2.zero);
-		floor5.GetComponentInChildren<MapEnemyControl>(true)._type = MapEnemyControl.MapEnemyType.Boss;
-		EngineHost.RegisterResource("Map/Map5", floor5);
-		DataControl.Instance.SetCurMapIndex(4);
-	}
-
 	[Theory]
 	[InlineData(0, "Mossy Cellars Floor 1", eTileType.Normal)]
 	[InlineData(1, "Mossy Cellars Floor 2", eTileType.LadderUp)]
@@ -50,7 +42,7 @@ public class MapJobsTests {
 	}
 
 	[Fact]
-	public void Ladders_GoDownAndUp_RefillOnlyOnNewDeepestFloor() {
+	public void Ladders_GoDownAndUp_RefillOnlyOnNewDeepestFloor_BossFloorClosedUntilBossDies() {
 		Scene.Build();
 		Boot();
 		GiveCharm(HuFu.HuFuType.HuiFuYaoJi, 10, 0);
@@ -71,26 +63,29 @@ public class MapJobsTests {
 		Assert.Equal(1, DataControl.Instance.GetCurMapIndex());
 		Assert.Equal(22, Hero(0)._charState._hp);
 		Assert.Equal(10, pet.Exp);
-	}
 
-	[Fact]
-	public void BossFloor_StaysClosedUntilBossDies_LockedLadderLookGoes() {
-		BossFloor5();
-		Boot();
+		// Floors 3 and 4, then floor 5's boss keeps the way down closed, even on the ladder.
+		for (int i = 0; i < 4; i++) {
+			Given.PlayerAt(300, 100);
+			EngineHost.Run(2);
+		}
 		UISprite ladder = Tile(eTileType.LadderDown).GetComponent<UISprite>();
+		Assert.Equal("Mossy Cellars Floor 5", UIControl.Instance._map_info.text);
 		Assert.False(Map._can_go_down);
 		Assert.Equal("ladder_downlocked", ladder.spriteName);
-		Given.PlayerAt(300, 100);
-		EngineHost.Run(1);
-		Assert.Equal(4, Map.GetCurMapIndex());
 		Given.PlayerAt(0, 0);
 		Map.RemoveEnemy(Map._map_enemys[0]);
 		EngineHost.Step(1);
-		Assert.True(Map._can_go_down);
 		Assert.Equal("ladder_down", ladder.spriteName);
+		Given.PlayerAt(300, 100);
+		EngineHost.Run(2);
+		Assert.Equal("Mossy Cellars Floor 6", UIControl.Instance._map_info.text);
+	}
 
-		// A boss already recorded dead opens the floor at load.
-		BossFloor5();
+	[Fact]
+	public void BossFloor_BossRecordedDeadOpensAtLoad() {
+		Scene.Build();
+		DataControl.Instance.SetCurMapIndex(4);
 		DataControl.Instance._dead_enemys.Add("e_4_0");
 		Boot();
 		Assert.True(Map._can_go_down);
@@ -141,8 +136,6 @@ public class MapJobsTests {
 	[Fact]
 	public void PlayerDead_GoesBackToFirstFloorOfTheTen() {
 		Scene.Build();
-		EngineHost.RegisterResource("Map/Map14", Resources.Load("Map/Map2"));
-		EngineHost.RegisterResource("Map/Map11", Resources.Load("Map/Map1"));
 		DataControl.Instance.SetCurMapIndex(13);
 		Boot();
 		Assert.Equal("Goblin Warrens Floor 14", UIControl.Instance._map_info.text);
