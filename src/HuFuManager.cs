@@ -9,6 +9,12 @@ public class HuFuManager : MonoBehaviour {
 		Instance = this;
 	}
 
+	void Start() {
+		foreach (HuFuStateControl slot in _hufu_slots) {
+			slot.RefreshLockedState();
+		}
+	}
+
 	public int AddHuFu(HuFu hufu, float delay, int index, out bool new_add, bool merge, bool save) {
 		new_add = true;
 		if (merge) {

@@ -15,13 +15,13 @@ public class TeamSettingControl : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		foreach(CharControl hero in DataControl.Instance._heros) {
-			if(hero._charState._position < 0)
-				continue;
-			foreach(HeroSlotControl slot in _slots) {
+		foreach(HeroSlotControl slot in _slots) {
+			CharControl slot_hero = null;
+			foreach(CharControl hero in DataControl.Instance._heros) {
 				if(slot._hero_pos == hero._charState._position)
-					slot.SetHeroIn(hero);
+					slot_hero = hero;
 			}
+			slot.SetHeroIn(slot_hero);
 		}
 		foreach(CharControl hero in DataControl.Instance._heros) {
 			HeroSelectControl view = Utils.Instance.QuickInstantiate(_hero_select_prefab, _hero_list_parent).GetComponent<HeroSelectControl>();

@@ -20,6 +20,10 @@ public class UIControl : MonoBehaviour {
 		Instance = this;
 	}
 
+	void Start() {
+		SetupHeroState();
+	}
+
 	public void ShowMask(float duration, bool show) {
 		TweenAlpha.Begin(_mask, duration, show ? 1 : 0);
 	}

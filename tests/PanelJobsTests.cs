@@ -87,6 +87,7 @@ public class PanelJobsTests {
 		foreach (CharControl h in heros) h._charState._unlocked = true;
 		EngineHost.Step();
 		TeamSettingControl team = TeamSettingControl.Instance;
+		Assert.False(team._slots[1]._hero_draw.gameObject.activeSelf);
 		HeroSelectControl[] views = team._hero_list_parent.GetComponentsInChildren<HeroSelectControl>();
 		Assert.Equal(5, views.Length);
 		Assert.Same(heros[0], team._slots[0].GetHero());
@@ -133,6 +134,9 @@ public class PanelJobsTests {
 		Scene.Build();
 		CharControl hero = DataControl.Instance._heros[0];
 		HeroStateControl hud = UIControl.Instance._hero_states[0];
+		EngineHost.Step();
+		Assert.Same(hero._head_icon, hud._hero_icon.mainTexture);
+		Assert.False(UIControl.Instance._hero_states[1].gameObject.activeSelf);
 		hero.SetHp(hero.HPMax() / 4);
 		hero._charState._exp = 50;
 		hero._charState._skill_point = 1;
@@ -140,7 +144,6 @@ public class PanelJobsTests {
 		Assert.Equal(0.25f, hud._hp_progress.transform.localScale.x, 3);
 		Assert.Same(hud._tex2d_mana, hud._mp_progress.mainTexture);
 		Assert.Equal(Vector3.one, hud._upgrade_skill_tip.localScale);
-		Assert.False(UIControl.Instance._hero_states[1].gameObject.activeSelf);
 		EngineHost.Run(0.6f);
 		Assert.Equal(0.5f, hud._exp_progress.transform.localScale.x, 3);
 
@@ -166,6 +169,10 @@ public class PanelJobsTests {
 		Scene.Build();
 		HuFuManager mgr = HuFuManager.Instance;
 		HuFuStateControl active = mgr._hufu_slots[0], spare = mgr._hufu_slots[1], locked = mgr._hufu_slots[3];
+		EngineHost.Step();
+		Assert.Same(locked._lock_tex, locked._hufu_texture.mainTexture);
+		Assert.Equal(0.5f, locked._bg.alpha);
+		Assert.Equal(1f, spare._bg.alpha);
 		CharControl hero = DataControl.Instance._heros[0];
 		hero._charState._level = 5;
 		HuFu charm = new HuFu { _type = HuFu.HuFuType.MoFaGuoZhi, _star = 3, _iconName = "hufu_2", _descname = "Mana" };
@@ -176,12 +183,6 @@ public class PanelJobsTests {
 		EngineHost.Run(1.1f);
 		Assert.Equal("HuFu/hufu_2", active._hufu_texture.mainTexture.name);
 		Assert.Equal(new[] { true, true, true, false, false }, active._stars.Select(s => s.activeSelf));
-
-		locked.RefreshLockedState();
-		spare.RefreshLockedState();
-		Assert.Same(locked._lock_tex, locked._hufu_texture.mainTexture);
-		Assert.Equal(0.5f, locked._bg.alpha);
-		Assert.Equal(1f, spare._bg.alpha);
 
 		spare.OnClicked();
 		Assert.False(SingleHuFuControl.Instance._panel.activeSelf);
