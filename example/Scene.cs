@@ -161,14 +161,18 @@ public static class Scene {
 		Tex("Glow", Add<RingFadeInOut>("Ring", items).transform);
 		Tex("Water", items).gameObject.AddComponent<ShuiBoControl>();
 		Tex("Fan", items).gameObject.AddComponent<AutoRotate>()._rotate_speed = new Vector3(0, 0, 90);
-		// Map2 is the plain floor that the other floors share; every fifth floor has a boss instead.
+		// Map2 is the plain floor that the other floors share; every fifth floor has a boss instead,
+		// and the last one no down ladder.
 		GameObject map2 = MakeMap("Map2", new string[] { "NNNN", "NUWD" }, Vector2.zero);
 		GameObject boss = MakeMap("BossMap", new string[] { "NNNN", "NUWD" }, Vector2.zero);
 		boss.GetComponentInChildren<MapEnemyControl>(true)._type = MapEnemyControl.MapEnemyType.Boss;
+		GameObject last = MakeMap("Map60", new string[] { "NNNN", "NUWN" }, Vector2.zero);
+		last.GetComponentInChildren<MapEnemyControl>(true)._type = MapEnemyControl.MapEnemyType.Boss;
 		EngineHost.RegisterResource("Map/Map1", map1);
-		for (int i = 2; i <= 60; i++) {
+		for (int i = 2; i < 60; i++) {
 			EngineHost.RegisterResource("Map/Map" + i, i % 5 == 0 ? boss : map2);
 		}
+		EngineHost.RegisterResource("Map/Map60", last);
 		for (int i = 1; i <= 16; i++) {
 			EngineHost.RegisterResource("Map/hl" + i, map2);
 		}
