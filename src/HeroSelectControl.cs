@@ -83,11 +83,11 @@ public class HeroSelectControl : MonoBehaviour {
 	}
 
 	public void OnClickSelect() {
-        // Locked heroes open the detail view but do not return, so the placement logic below still
-        // runs.
+        // Locked heroes open the detail view and are not placed.
         if(!_hero._charState._unlocked)
         {
             OnClickShowDetail();
+            return;
         }
 		if(_hero._charState._position < 0) {
 			if(TeamSettingControl.Instance.HasValidSlot()) {

@@ -73,7 +73,7 @@ public class MapTrapControl : MapItemControlBase {
 
 		// Fades back only when the buff is absent; with the buff the base stays at 0.5.
 		if (!MapBuffManager.Instance.HasBuff (eMapBuffType.ShowTrap)) {
-			TweenAlpha.Begin (_trap_base.gameObject, 0.25f, 0.05f);
+			TweenAlpha.Begin (_trap_base.gameObject, 0.25f, 0.1f);
 		}
 	}
 

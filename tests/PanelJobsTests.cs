@@ -92,6 +92,14 @@ public class PanelJobsTests {
 		Assert.Equal(5, views.Length);
 		Assert.Same(heros[0], team._slots[0].GetHero());
 
+		// A locked hero opens the detail view and is not placed.
+		heros[2]._charState._unlocked = false;
+		views[2].OnClickSelect();
+		Assert.True(TeamInfoControl.Instance._panel.activeSelf);
+		Assert.Equal(-1, heros[2]._charState._position);
+		Assert.False(team._slots[1].ExistHero());
+		heros[2]._charState._unlocked = true;
+
 		views[2].OnClickSelect();
 		Assert.Equal(1, heros[2]._charState._position);
 		Assert.Same(heros[2], team._slots[1].GetHero());
