@@ -22,7 +22,7 @@ public class ConsumeItemGenerator{
 		JSONObject jsonObject = new JSONObject ();
 		
 		jsonObject.AddField("type", (int)consumeItem._type);
-		jsonObject.AddField("count", (int)consumeItem._count);
+		jsonObject.AddField("count", consumeItem._count);
 
 		if(isBag)
 		{

@@ -43,7 +43,7 @@ public class JiTanItemControl : MonoBehaviour {
 		} else if(_item is Equipment) {
 			_item_tex.mainTexture = Resources.Load<Texture2D>("Equipments/" + _item._iconName);
 			var equip = _item as Equipment;
-			_item_name.color = _item_bg.color = Equipment.GetColor(equip._style, (int)equip._star);
+			_item_name.color = _item_bg.color = Equipment.GetColor(equip._style, equip._star);
             _item_lv.text = "lv" + equip._level;
             _item_lv.transform.parent.gameObject.SetActive(true);
             _type.text = Localization.Get("ui_equip");

@@ -27,7 +27,7 @@ public class Utils : MonoBehaviour {
 	}
 
 	public GameObject QuickInstantiate(GameObject prefab, Transform parent) {
-		GameObject go = (GameObject)Instantiate(prefab);
+		GameObject go = Instantiate(prefab);
 		go.transform.SetParent(parent);
 		go.SetActive(true);
 		go.transform.localPosition = Vector3.zero;
