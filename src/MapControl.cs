@@ -163,8 +163,7 @@ public class MapControl : MonoBehaviour
         } else {
             // This table has 18 entries, one more than _map_difficult_honglian has, so only
             // indexes 0 to 16 are covered by both lookups.
-            int level = _map_level_honglian[_cur_honglian_map_index];
-            return level;
+            return _map_level_honglian[_cur_honglian_map_index];
         }
     }
     
@@ -199,8 +198,7 @@ public class MapControl : MonoBehaviour
             return value;
         }
         else {
-            float value = _map_difficult_honglian[_cur_honglian_map_index];
-            return value;
+            return _map_difficult_honglian[_cur_honglian_map_index];
         }
     }
 
@@ -622,8 +620,7 @@ public class MapControl : MonoBehaviour
         if (need_refill_hp) {
             StartCoroutine(RecoverWithHufuAndPet());
             // The experience is computed for the floor just left (index minus one).
-            int val = Economicystem.GetMapPetExp(_cur_map_index - 1);
-            BattleAwardControl.Instance.AddPetExp(val);
+            BattleAwardControl.Instance.AddPetExp(Economicystem.GetMapPetExp(_cur_map_index - 1));
         }
     }
 
@@ -1079,8 +1076,7 @@ public class MapControl : MonoBehaviour
         // Death sends the player back to the first floor of the current group of ten. Example:
         // index 37 goes to 30. The refill in GoToMap is not triggered, because 30 is never deeper
         // than the farthest floor reached.
-        int tmp = (_cur_map_index / 10) * 10;
-        GoToMap(tmp, true);
+        GoToMap((_cur_map_index / 10) * 10, true);
     }
 
     public void RefreshTrapShowState() {
