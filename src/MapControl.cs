@@ -357,10 +357,10 @@ public class MapControl : MonoBehaviour
         RuneStone.RuneType runeType = RuneStone.RuneType.None;
 
         // The split is 40% red, 40% yellow and 20% blue.
-        int randomTmp = Random.Range(0, 100);
-        if (randomTmp < 40) {
+        int random = Random.Range(0, 100);
+        if (random < 40) {
             runeType = RuneStone.RuneType.Red;
-        } else if (randomTmp < 80) {
+        } else if (random < 80) {
             runeType = RuneStone.RuneType.Yellow;
         } else {
             runeType = RuneStone.RuneType.Blue;

@@ -345,22 +345,22 @@ public class Pet : ItemBase {
 	/// </summary>
 	public PetSkill ReplaceSkill(PetSkill.SkillType from_type, PetSkill.SkillType to_type)
 	{
-		PetSkill skil = null;
+		PetSkill skill = null;
 		// 按照顺序重排
-		Dictionary<PetSkill.SkillType, PetSkill> newSkill = new Dictionary<PetSkill.SkillType, PetSkill>();
+		Dictionary<PetSkill.SkillType, PetSkill> newSkills = new Dictionary<PetSkill.SkillType, PetSkill>();
 		foreach (KeyValuePair<PetSkill.SkillType, PetSkill> kv in _skills) {
 			if (kv.Key == from_type) {
 				kv.Value.Type = to_type;
 				kv.Value.Setup();
-				newSkill.Add(to_type, kv.Value);
-				skil = kv.Value;
+				newSkills.Add(to_type, kv.Value);
+				skill = kv.Value;
 			} else {
-				newSkill.Add(kv.Key, kv.Value);
+				newSkills.Add(kv.Key, kv.Value);
 			}
 		}
-		_skills = newSkill;
+		_skills = newSkills;
 		PetManager.Instance.SavePet();
-		return skil;
+		return skill;
 	}
 
 	public PetSkill StarUpSkill(PetSkill.SkillType type)

@@ -43,10 +43,10 @@ public class PetItemControl : MonoBehaviour {
 		_selected.SetActive (issel);
 		if (issel) {
 			SinglePetControl.Instance.SetCurPetItem (this);
-			PetItemControl[] sfs = transform.parent.GetComponentsInChildren<PetItemControl>();
-			foreach (PetItemControl sf in sfs) {
-				if (sf != this) {
-					sf.SetSelected(false);
+			PetItemControl[] items = transform.parent.GetComponentsInChildren<PetItemControl>();
+			foreach (PetItemControl item in items) {
+				if (item != this) {
+					item.SetSelected(false);
 				}
 			}
 		}
@@ -60,10 +60,10 @@ public class PetItemControl : MonoBehaviour {
 	{
 		_choosed.SetActive (choosed);
 		if (choosed) {
-			PetItemControl[] sfs = transform.parent.GetComponentsInChildren<PetItemControl>();
-			foreach (PetItemControl sf in sfs) {
-				if (sf != this) {
-					sf.SetChoosed(false);
+			PetItemControl[] items = transform.parent.GetComponentsInChildren<PetItemControl>();
+			foreach (PetItemControl item in items) {
+				if (item != this) {
+					item.SetChoosed(false);
 				}
 			}
 		}
