@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MapJobsTests {
+public class MapTests {
 	static MapControl Map { get { return MapControl.Instance; } }
 
 	static void Boot() {

@@ -5,7 +5,7 @@ using Xunit;
 using CT = ConsumeItem.ConsumeItemType;
 using ST = PetSkill.SkillType;
 
-public class PanelJobsTests {
+public class PanelTests {
 	static OpenJiTanControl WalkOntoAltar() {
 		EngineHost.Run(2);
 		Given.PlayerAt(200, 0);
