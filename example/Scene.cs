@@ -33,7 +33,7 @@ public static class Scene {
 	}
 
 	// A prefab with a label child, placed 60 px above its parent.
-	static GameObject Shower(string name) {
+	static GameObject LabelPrefab(string name) {
 		GameObject go = Make(name, Prefabs);
 		go.transform.localPosition = new Vector3(0, 60);
 		Label("Label", go.transform);
@@ -104,7 +104,7 @@ public static class Scene {
 		map._player = Make("Player", map.transform).transform;
 		map._map_player_draw = Tex("Draw", map._player).transform;
 		map._topui_all = Make("TopUIAll", panel).transform;
-		map._label_show_obj = Shower("LabelShow");
+		map._label_show_obj = LabelPrefab("LabelShow");
 		map._bag_btn = Make("BagBtn", bar);
 		map._pet_btn = Make("PetBtn", bar);
 		map._hero_btn = Make("HeroBtn", bar);
@@ -227,12 +227,12 @@ public static class Scene {
 		fx._player = map._player;
 		fx._map_kill_enemy_effect = TexPrefab("KillEffect");
 		fx._map_getgold_effect = TexPrefab("GoldEffect");
-		fx._map_getgold_show = Shower("GoldShow");
+		fx._map_getgold_show = LabelPrefab("GoldShow");
 		fx._map_getexp_effect = TexPrefab("ExpEffect");
-		fx._map_getexp_show = Shower("ExpShow");
+		fx._map_getexp_show = LabelPrefab("ExpShow");
 		fx._map_getpetexp_effect = TexPrefab("PetExpEffect");
-		fx._map_getpetexp_show = Shower("PetExpShow");
-		fx._map_getdiamond_show = Shower("DiamondShow");
+		fx._map_getpetexp_show = LabelPrefab("PetExpShow");
+		fx._map_getdiamond_show = LabelPrefab("DiamondShow");
 
 		MapBuffManager buffs = Add<MapBuffManager>("Buffs", bar);
 		buffs._buff_parent = buffs.transform;
