@@ -4,7 +4,7 @@ public class TileControl : MonoBehaviour {
 	public eTileType _type;
 	public Vector2 _tile_pos = Vector2.zero;
 	/// <summary>
-	/// Matches the 100x100 trigger rect in FixedUpdate.
+	/// A tile's size in map pixels, and the size of the ladder trigger box in FixedUpdate.
 	/// </summary>
 	public static int _tile_pixel_size = 100;
 
@@ -81,8 +81,8 @@ public class TileControl : MonoBehaviour {
 		if (!_used) {
 			if (_type == eTileType.LadderDown || _type == eTileType.LadderUp) {
 				Vector2 pos = GetPosInMap();
-				// The trigger is a 100x100 box centred on the tile.
-				if (new Rect(pos.x - 50f, pos.y - 50f, 100f, 100f).Contains(PlayerControl.Instance.GetPlayerPos())) {
+				// The trigger is a tile-sized box centred on the tile.
+				if (new Rect(pos.x - _tile_pixel_size / 2f, pos.y - _tile_pixel_size / 2f, _tile_pixel_size, _tile_pixel_size).Contains(PlayerControl.Instance.GetPlayerPos())) {
 					if (_type == eTileType.LadderDown && MapControl.Instance._can_go_down && !MapControl.Instance.LoadingMap()) {
 						_used = true;
 						MapControl.Instance.GoDown();
